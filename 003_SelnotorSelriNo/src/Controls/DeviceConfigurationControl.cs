@@ -203,7 +203,7 @@ namespace Selnotor.SelriNo.Controls
             var presenter = GetSelectedEventTableEntryPresenter();
             // With no selected row, the detail panel falls back to the first entry, except on Mac,
             // where it receives null.
-            if(presenter == null && Brabevia.SharpHid.ExecutingPlatform.Platform != Brabevia.SharpHid.Platform.Mac)
+            if(presenter == null && Brabevia.SharpHid.ExecutingPlatform.Platform != Brabevia.SharpHid.Platform.MacOS)
             {
                 var list = deviceObjectEventsDataGrid.DataSource as List<EventTableEntryPresenter>;
                 if(list != null && list.Count > 0)

@@ -238,13 +238,13 @@ namespace Selnotor.SelriNo.Utils
 
             switch( action.SpeechCommand )
             {
-                case SpeechVoiceCommand.VoiceCommand:
+                case SpeechVoiceCommand.AT_SPEECH_VOICE_CMD:
                     var database = new VoiceCommandDatabaseManager();
 
                     description = string.Format("Voice command: \"{0}\".", database.Database.VoiceCommands[action.SpeechData - 1].Text);
                     break;
 
-                case SpeechVoiceCommand.EngineMicCommand:
+                case SpeechVoiceCommand.AT_SPEECH_MIC_CMD:
                     var strings = new string[] { "On", "Off", "Sleeping" };
 
                     description = string.Format("Engine mic command: \"{0}\".", strings[action.SpeechData - 1] );

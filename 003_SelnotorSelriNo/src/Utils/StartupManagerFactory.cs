@@ -18,7 +18,7 @@ namespace Selnotor.SelriNo.Utils
                 case Platform.Linux:
                     return new LinuxStartupManager();
 
-                case Platform.OSX:
+                case Platform.MacOS:
                     return null;
 
                 default:

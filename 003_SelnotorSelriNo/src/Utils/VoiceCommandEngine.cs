@@ -7,7 +7,6 @@ using Selnotor.SelriNo.Configuration;
 using Selnotor.Bdk.VendorInterface;
 using Selnotor.Bdk.Utils;
 using System.Reflection;
-using Selnotor.SelriNo.Enums;
 using Selnotor.Log;
 using Brabevia.SharpHid;
 
@@ -192,7 +191,7 @@ namespace Selnotor.SelriNo.Utils
         {
             switch (action.SpeechCommand)
             {
-                case SpeechVoiceCommand.VoiceCmdRecognition:
+                case SpeechVoiceCommand.AT_SPEECH_VOICE_CMD:
                     // GetForId is called outside the try, so anything it throws escapes the
                     // handler and ends the event loop.
                     var config = VoiceCommandDbManager.GetForId(action.SpeechData);
@@ -209,7 +208,7 @@ namespace Selnotor.SelriNo.Utils
                         Logger.Log("Failed to mimic recognition");
                     }
                     break;
-                case SpeechVoiceCommand.SetMicState:
+                case SpeechVoiceCommand.AT_SPEECH_MIC_CMD:
 
                     // Button values 1, 2 and 3 mean on, off and sleeping.
                     var micStates = new Dictionary<int, DgnMicStateConstants>();

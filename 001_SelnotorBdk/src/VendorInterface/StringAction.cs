@@ -1,0 +1,10 @@
+using System.Runtime.InteropServices;
+
+namespace Selnotor.Bdk.VendorInterface
+{
+    [StructLayout(LayoutKind.Sequential, Pack=1, Size=8)]
+    public struct StringAction : IAction
+    {
+        public ActionType ActionType { get { return ActionType.String; } }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Selnotor.SelriNo.Utils
+{
+    public delegate void VoiceCommandDatabaseChangedHandler();
+}
