@@ -112,7 +112,7 @@ namespace Selnotor.Bdk
         {
             // List all HID devices only with the vendor, disregard the product
             IHid hid = HidFactory.getHid();
-            IHidDevice[] devs = hid.listDevices(0x1773, 0x00);
+            IHidDevice[] devs = hid.listDevices(0x00, 0x1773);
             List<BuddyDevice> retList = new List<BuddyDevice>();
             // List all matching devices
 
