@@ -1,0 +1,4 @@
+namespace Selnotor.Bdk
+{
+    public delegate void BuddyDevicePluggedOutHandler(BuddyDevice buddyDevice);
+}
