@@ -70,7 +70,7 @@ namespace Brabevia.SharpHid
 
         /// <summary>
         /// A second call with an id already present is ignored, so the first featureReportSize
-        /// wins; path is not stored.
+        /// and path win; the interface opens that path.
         /// </summary>
         public void addInterface(int iface, string path, int featureReportSize)
         {
@@ -79,7 +79,7 @@ namespace Brabevia.SharpHid
                 if (i.getID() == iface)
                     return;
             }
-            interfaces.Add(new LinHidInterface(this, iface, featureReportSize));
+            interfaces.Add(new LinHidInterface(this, iface, path, featureReportSize));
         }
 
         /// <summary>
