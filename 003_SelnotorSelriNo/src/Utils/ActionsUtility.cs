@@ -227,10 +227,10 @@ namespace Selnotor.SelriNo.Utils
         }
 
         /// <summary>
-        /// SpeechData is 1-based: 1 selects the first voice command, or "On" for an engine mic
-        /// command. A new VoiceCommandDatabaseManager is built on every call. An out-of-range value
-        /// throws, and the caller turns that into an empty description. Other SpeechCommand values
-        /// give an empty string.
+        /// SpeechData is the voice command's Id, or 1-based for an engine mic command (1 is "On").
+        /// A new VoiceCommandDatabaseManager is built on every call. An unknown Id or an
+        /// out-of-range value throws, and the caller turns that into an empty description. Other
+        /// SpeechCommand values give an empty string.
         /// </summary>
         public static string GetExecSpeechActionDescription( ExecSpeechAction action )
         {
@@ -241,7 +241,7 @@ namespace Selnotor.SelriNo.Utils
                 case SpeechVoiceCommand.AT_SPEECH_VOICE_CMD:
                     var database = new VoiceCommandDatabaseManager();
 
-                    description = string.Format("Voice command: \"{0}\".", database.Database.VoiceCommands[action.SpeechData - 1].Text);
+                    description = string.Format("Voice command: \"{0}\".", database.GetForId(action.SpeechData).Text);
                     break;
 
                 case SpeechVoiceCommand.AT_SPEECH_MIC_CMD:
