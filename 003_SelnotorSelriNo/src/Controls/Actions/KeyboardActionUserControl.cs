@@ -447,6 +447,8 @@ namespace Selnotor.SelriNo.Controls.Actions
 
                 UpdateControlsVisibility(action.KeyOperation);
             }
+
+            FireChangedEvent();
         }
 
         /// <summary>
