@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Concurrent;
+
+using Xunit;
+
+namespace Selnotor.Bdk.Tests
+{
+    /// <summary>
+    /// Trips to the bootloader and back; each ends with the device in normal mode.
+    /// </summary>
+    public class BootloaderTests : IDisposable
+    {
+        /// <summary>
+        /// Runs after each test: a test that failed half way leaves no bootloader for the others.
+        /// </summary>
+        public void Dispose()
+        {
+            BuddyDevice device = DeviceTests.Device();
+            if (device.IsBootloader)
+                device.StartNewFirmware();
+        }
+
+        [Fact]
+        public void FirmwareIsWrittenInTheBootloader()
+        {
+            BuddyDevice device = DeviceTests.Device();
+            uint pages = device.GetDeviceDiagnosticsReport().FirmwarePagesWritten;
+            device.RequestBootloader();
+            BuddyDevice bootloader = DeviceTests.Device();
+            Assert.True(bootloader.IsBootloader);
+
+            // Pages 0 and 2 and the partial page 3 hold data; page 1 is all 0xFF and is not sent.
+            byte[] image = new byte[3 * 256 + 10];
+            for (int i = 256; i < 512; i++)
+                image[i] = 0xFF;
+            bootloader.PrepareForFirmwareUpdate();
+            bootloader.WriteFirmwareImage(image);
+            bootloader.StartNewFirmware();
+
+            device = DeviceTests.Device();
+            Assert.False(device.IsBootloader);
+            Assert.Equal(pages + 3, device.GetDeviceDiagnosticsReport().FirmwarePagesWritten);
+        }
+
+        [Fact]
+        public void PollingReportsTheDeviceLeavingForTheBootloaderAndComingBack()
+        {
+            BlockingCollection<string> events = new BlockingCollection<string>();
+            BuddyDevicePluggedInHandler pluggedIn = d => events.Add("in " + d.GetProductId().ToString("X"));
+            BuddyDevicePluggedOutHandler pluggedOut = d => events.Add("out " + d.GetProductId().ToString("X"));
+            BuddyDevice.BuddyDevicePluggedIn += pluggedIn;
+            BuddyDevice.BuddyDevicePluggedOut += pluggedOut;
+            BuddyDevice.StartDevicePolling();
+            try
+            {
+                Assert.Equal("in 7001", Next(events));
+                DeviceTests.Device().RequestBootloader();
+                Assert.Equal("out 7001", Next(events));
+                Assert.Equal("in 7002", Next(events));
+                DeviceTests.Device().StartNewFirmware();
+                Assert.Equal("out 7002", Next(events));
+                Assert.Equal("in 7001", Next(events));
+            }
+            finally
+            {
+                BuddyDevice.StopDevicePolling();
+                BuddyDevice.BuddyDevicePluggedIn -= pluggedIn;
+                BuddyDevice.BuddyDevicePluggedOut -= pluggedOut;
+            }
+        }
+
+        /// <summary>
+        /// The next event, waiting up to five polls of 2 s.
+        /// </summary>
+        static string Next(BlockingCollection<string> events)
+        {
+            string e;
+            return events.TryTake(out e, 10000) ? e : "no event within 10 s";
+        }
+    }
+}
