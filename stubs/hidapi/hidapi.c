@@ -9,7 +9,8 @@
  *    (written to a staging copy, committed by update), misc block, aux storage, forget stored
  *    data, reset, and the request to enter the bootloader.
  *  - bootloader mode, product 0x7002: only the vendor interface. 264-byte commands: firmware
- *    prepare, firmware page write, and reset back to normal mode.
+ *    prepare, firmware page write, and reset back to normal mode. Once pages were written, the
+ *    device reports as its version the first 4 bytes of the image (major, minor, build big endian).
  * An answer is the command with its status (pass 0, param error 2, not processed 0x0A) and params;
  * any other command is not processed. A mode change takes effect once its answer has been read and
  * makes every open handle fail (-1). HIDAPI_STUB_SERIAL and HIDAPI_STUB_VERSION ("1.2.300")
@@ -40,6 +41,7 @@ enum { PASS = 0, PARAM_ERROR = 2, NOT_PROCESSED = 0x0A };
 enum { FW_BASE = 16384, FW_SIZE = 114688, PAYLOAD = 56 };
 
 static int boot, pending, generation; /* mode; mode change waiting for its answer to be read */
+static int flashed; /* firmware pages written since the last prepare */
 static unsigned handled, failed, pages;
 static unsigned char stored[1024], staging[1024], misc[128], aux[4096], image[FW_SIZE];
 static unsigned char answer[264];
@@ -102,12 +104,13 @@ static int run(const unsigned char *q, unsigned char *a)
     const char *s;
     if (boot) {
         switch (q[0]) {
-        case FW_PREPARE: memset(image, 0xFF, sizeof image); return PASS;
+        case FW_PREPARE: memset(image, 0xFF, sizeof image); flashed = 0; return PASS;
         case FW_WRITE:
             if (addr < FW_BASE || addr > FW_BASE + FW_SIZE - 256)
                 return PARAM_ERROR;
             memcpy(image + addr - FW_BASE, q + 8, 256);
             pages++;
+            flashed = 1;
             return PASS;
         case RESET: pending = 1; return PASS;
         default: return NOT_PROCESSED;
@@ -118,6 +121,8 @@ static int run(const unsigned char *q, unsigned char *a)
         if ((s = getenv("HIDAPI_STUB_VERSION")))
             sscanf(s, "%u.%u.%u", &v[0], &v[1], &v[2]);
         a[8] = v[0]; a[9] = v[1]; a[10] = v[2] >> 8; a[11] = v[2];
+        if (flashed) /* the written firmware carries its version in its first 4 bytes */
+            memcpy(a + 8, image, 4);
         return PASS;
     case CAPABILITIES: put32(a + 8, 0x11A); return PASS; /* Joystick|Speaker|Microphone|Dsp */
     case DIAGNOSTICS: put32(a + 8, handled); put32(a + 12, failed); put32(a + 16, pages); return PASS;
