@@ -34,6 +34,10 @@ namespace Selnotor.SelriNo.Utils
                 var streamReader = new StreamReader(webResponse.GetResponseStream());
 
                 version = streamReader.ReadLine();
+
+                // Closed to free the connection: with two responses left open to a host, Mono makes
+                // a third request wait forever.
+                webResponse.Close();
             }
             catch
             { }
@@ -67,6 +71,8 @@ namespace Selnotor.SelriNo.Utils
                     var streamReader = new StreamReader(webResponse.GetResponseStream());
 
                     version = streamReader.ReadLine();
+
+                    webResponse.Close();
                 }
                 catch
                 { }
