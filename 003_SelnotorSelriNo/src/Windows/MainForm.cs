@@ -1,9 +1,13 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 
+using Brabevia.SharpHid;
 using Selnotor.Bdk;
+using Selnotor.Firmware;
 using Selnotor.Log;
 using Selnotor.SelriNo.Configuration;
 using Selnotor.SelriNo.Controls;
@@ -31,6 +35,19 @@ namespace Selnotor.SelriNo.Windows
         private System.ComponentModel.IContainer components;
 
         private MenuStrip menuStrip;
+        private ToolStripMenuItem fileToolStripMenuItem;
+        private ToolStripMenuItem devicePropertiesToolStripMenuItem;
+        private ToolStripMenuItem firmwareUpdateToolStripMenuItem;
+        private ToolStripSeparator fileToolStripSeparator1;
+        private ToolStripMenuItem runOnStartupToolStripMenuItem;
+        private ToolStripMenuItem checkForUpdatesOnStartupToolStripMenuItem;
+        private ToolStripSeparator fileToolStripSeparator2;
+        private ToolStripMenuItem exitToolStripMenuItem;
+        private ToolStripMenuItem helpToolStripMenuItem;
+        private ToolStripMenuItem helpIndexToolStripMenuItem;
+        private ToolStripMenuItem logWindowToolStripMenuItem;
+        private ToolStripMenuItem checkForUpdatesToolStripMenuItem;
+        private ToolStripMenuItem aboutToolStripMenuItem;
         private Panel leftPanel;
         private GroupBox devicesGroupBox;
         private ListBox devicesListBox;
@@ -40,6 +57,12 @@ namespace Selnotor.SelriNo.Windows
         private HelpUserControl helpUserControl;
 
         private DeviceManager selectedDevice;
+
+        private Settings settings;
+        /// <summary>
+        /// Null where the platform has no start-with-login manager.
+        /// </summary>
+        private IStartupManager startupManager;
 
         /// <summary>
         /// Set before the window is shown to start it minimized.
@@ -59,6 +82,13 @@ namespace Selnotor.SelriNo.Windows
             Logger.Log("Read {0} device configurations", StaticUtility.Configurations.Count);
 
             ShowDevicePicture(null);
+
+            settings = SettingsUtility.LoadSettings();
+            checkForUpdatesOnStartupToolStripMenuItem.Checked = settings.CheckForUpdatesOnStartup;
+
+            startupManager = StartupManagerFactory.Create();
+            runOnStartupToolStripMenuItem.Enabled = startupManager != null;
+            runOnStartupToolStripMenuItem.Checked = startupManager != null && startupManager.RunsOnStartup();
         }
 
         protected override void Dispose(bool disposing)
@@ -73,6 +103,19 @@ namespace Selnotor.SelriNo.Windows
         private void InitializeComponent()
         {
             this.menuStrip = new System.Windows.Forms.MenuStrip();
+            this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.devicePropertiesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.firmwareUpdateToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileToolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.runOnStartupToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.checkForUpdatesOnStartupToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileToolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
+            this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpIndexToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.logWindowToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.checkForUpdatesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.leftPanel = new System.Windows.Forms.Panel();
             this.devicesGroupBox = new System.Windows.Forms.GroupBox();
             this.devicesListBox = new System.Windows.Forms.ListBox();
@@ -84,12 +127,83 @@ namespace Selnotor.SelriNo.Windows
             this.devicesGroupBox.SuspendLayout();
             this.deviceGroupBox.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.devicePictureBox)).BeginInit();
+            this.menuStrip.SuspendLayout();
             this.SuspendLayout();
             // menuStrip
+            this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.fileToolStripMenuItem,
+            this.helpToolStripMenuItem});
             this.menuStrip.Location = new System.Drawing.Point(0, 0);
             this.menuStrip.Name = "menuStrip";
             this.menuStrip.Size = new System.Drawing.Size(960, 24);
             this.menuStrip.TabIndex = 0;
+            // fileToolStripMenuItem
+            this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.devicePropertiesToolStripMenuItem,
+            this.firmwareUpdateToolStripMenuItem,
+            this.fileToolStripSeparator1,
+            this.runOnStartupToolStripMenuItem,
+            this.checkForUpdatesOnStartupToolStripMenuItem,
+            this.fileToolStripSeparator2,
+            this.exitToolStripMenuItem});
+            this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
+            this.fileToolStripMenuItem.Text = "&File";
+            // devicePropertiesToolStripMenuItem
+            this.devicePropertiesToolStripMenuItem.Enabled = false;
+            this.devicePropertiesToolStripMenuItem.Name = "devicePropertiesToolStripMenuItem";
+            this.devicePropertiesToolStripMenuItem.Text = "Device &properties...";
+            this.devicePropertiesToolStripMenuItem.Click += new System.EventHandler(this.devicePropertiesToolStripMenuItem_Click);
+            // firmwareUpdateToolStripMenuItem
+            this.firmwareUpdateToolStripMenuItem.Enabled = false;
+            this.firmwareUpdateToolStripMenuItem.Name = "firmwareUpdateToolStripMenuItem";
+            this.firmwareUpdateToolStripMenuItem.Text = "&Firmware update...";
+            this.firmwareUpdateToolStripMenuItem.Click += new System.EventHandler(this.firmwareUpdateToolStripMenuItem_Click);
+            // fileToolStripSeparator1
+            this.fileToolStripSeparator1.Name = "fileToolStripSeparator1";
+            // runOnStartupToolStripMenuItem
+            this.runOnStartupToolStripMenuItem.Name = "runOnStartupToolStripMenuItem";
+            this.runOnStartupToolStripMenuItem.Text = "&Run on startup";
+            this.runOnStartupToolStripMenuItem.Click += new System.EventHandler(this.runOnStartupToolStripMenuItem_Click);
+            // checkForUpdatesOnStartupToolStripMenuItem
+            this.checkForUpdatesOnStartupToolStripMenuItem.CheckOnClick = true;
+            this.checkForUpdatesOnStartupToolStripMenuItem.Name = "checkForUpdatesOnStartupToolStripMenuItem";
+            this.checkForUpdatesOnStartupToolStripMenuItem.Text = "Check for &updates on startup";
+            this.checkForUpdatesOnStartupToolStripMenuItem.Click += new System.EventHandler(this.checkForUpdatesOnStartupToolStripMenuItem_Click);
+            // fileToolStripSeparator2
+            this.fileToolStripSeparator2.Name = "fileToolStripSeparator2";
+            // exitToolStripMenuItem
+            this.exitToolStripMenuItem.Image = global::Selnotor.SelriNo.Properties.Resources.shutdown;
+            this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
+            this.exitToolStripMenuItem.Text = "E&xit";
+            this.exitToolStripMenuItem.Click += new System.EventHandler(this.exitToolStripMenuItem_Click);
+            // helpToolStripMenuItem
+            this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.helpIndexToolStripMenuItem,
+            this.logWindowToolStripMenuItem,
+            this.checkForUpdatesToolStripMenuItem,
+            this.aboutToolStripMenuItem});
+            this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
+            this.helpToolStripMenuItem.Text = "&Help";
+            // helpIndexToolStripMenuItem
+            this.helpIndexToolStripMenuItem.Image = global::Selnotor.SelriNo.Properties.Resources.help;
+            this.helpIndexToolStripMenuItem.Name = "helpIndexToolStripMenuItem";
+            this.helpIndexToolStripMenuItem.Text = "&Help contents";
+            this.helpIndexToolStripMenuItem.Click += new System.EventHandler(this.helpIndexToolStripMenuItem_Click);
+            // logWindowToolStripMenuItem
+            this.logWindowToolStripMenuItem.Image = global::Selnotor.SelriNo.Properties.Resources.console;
+            this.logWindowToolStripMenuItem.Name = "logWindowToolStripMenuItem";
+            this.logWindowToolStripMenuItem.Text = "&Log window";
+            this.logWindowToolStripMenuItem.Click += new System.EventHandler(this.logWindowToolStripMenuItem_Click);
+            // checkForUpdatesToolStripMenuItem
+            this.checkForUpdatesToolStripMenuItem.Image = global::Selnotor.SelriNo.Properties.Resources.checkupdates;
+            this.checkForUpdatesToolStripMenuItem.Name = "checkForUpdatesToolStripMenuItem";
+            this.checkForUpdatesToolStripMenuItem.Text = "Check for &updates";
+            this.checkForUpdatesToolStripMenuItem.Click += new System.EventHandler(this.checkForUpdatesToolStripMenuItem_Click);
+            // aboutToolStripMenuItem
+            this.aboutToolStripMenuItem.Image = global::Selnotor.SelriNo.Properties.Resources.about;
+            this.aboutToolStripMenuItem.Name = "aboutToolStripMenuItem";
+            this.aboutToolStripMenuItem.Text = "&About";
+            this.aboutToolStripMenuItem.Click += new System.EventHandler(this.aboutToolStripMenuItem_Click);
             // leftPanel
             this.leftPanel.Controls.Add(this.deviceGroupBox);
             this.leftPanel.Controls.Add(this.devicesGroupBox);
@@ -159,6 +273,8 @@ namespace Selnotor.SelriNo.Windows
             this.devicesGroupBox.ResumeLayout(false);
             this.deviceGroupBox.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.devicePictureBox)).EndInit();
+            this.menuStrip.ResumeLayout(false);
+            this.menuStrip.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -173,6 +289,13 @@ namespace Selnotor.SelriNo.Windows
             BuddyDevice.BuddyDevicePluggedIn += BuddyDevice_BuddyDevicePluggedIn;
             BuddyDevice.BuddyDevicePluggedOut += BuddyDevice_BuddyDevicePluggedOut;
             BuddyDevice.StartDevicePolling();
+
+            if (settings.CheckForUpdatesOnStartup)
+            {
+                var updateManager = new UpdateManager();
+                updateManager.LatestVersionCompleted += updateManager_LatestVersionCompleted;
+                updateManager.GetLatestVersionAsync();
+            }
         }
 
         private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
@@ -276,6 +399,8 @@ namespace Selnotor.SelriNo.Windows
                 return;
             }
             selectedDevice = manager;
+            devicePropertiesToolStripMenuItem.Enabled = manager != null;
+            firmwareUpdateToolStripMenuItem.Enabled = manager != null;
 
             ShowDevicePicture(manager);
 
@@ -324,5 +449,142 @@ namespace Selnotor.SelriNo.Windows
         {
             deviceConfigurationControl.presenter_DeviceObjectImagePresenterSelected(presenter);
         }
+
+        #region Menu
+
+        private static Version ProgramVersion
+        {
+            get { return Assembly.GetExecutingAssembly().GetName().Version; }
+        }
+
+        /// <summary>
+        /// Runs on the update manager's thread.
+        /// </summary>
+        private void updateManager_LatestVersionCompleted(Version version)
+        {
+            BeginInvoke(new Action<Version>(ShowNewerVersion), version);
+        }
+
+        private void ShowNewerVersion(Version version)
+        {
+            if (version != null && version > ProgramVersion)
+            {
+                FeedbackUtil.Positive("SelriNo " + version + " is available (this is " + ProgramVersion + ").");
+            }
+        }
+
+        private void devicePropertiesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            using (var window = new DevicePropertiesWindow(selectedDevice))
+            {
+                window.ShowDialog(this);
+            }
+        }
+
+        private void firmwareUpdateToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            BuddyDevice device = selectedDevice.BuddyDevice;
+            Version deviceVersion = FirmwareUtility.ToVersion(device.GetDeviceVersion());
+            BuddyFirmware firmware = FirmwareUtility.FindNewerFirmware(device);
+            if (firmware == null)
+            {
+                FeedbackUtil.Positive("The device's firmware " + deviceVersion + " is up to date.");
+                return;
+            }
+            if (MessageBox.Show("Firmware " + firmware.Version + " is available; the device has " + deviceVersion + ".\n\n"
+                + "Update the device now? Keep it plugged in until the update has finished.",
+                "SelriNo", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            {
+                return;
+            }
+
+            Cursor = Cursors.WaitCursor;
+            try
+            {
+                FeedbackUtil.Positive("The firmware update has finished: the device now has firmware " + FirmwareUtility.UpdateFirmware(device, firmware) + ".");
+            }
+            catch (Exception exception)
+            {
+                FeedbackUtil.Negative("The firmware update failed: " + exception.Message);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
+        }
+
+        private void runOnStartupToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            startupManager.RunOnStartup(!startupManager.RunsOnStartup());
+            runOnStartupToolStripMenuItem.Checked = startupManager.RunsOnStartup();
+        }
+
+        private void checkForUpdatesOnStartupToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            settings.CheckForUpdatesOnStartup = checkForUpdatesOnStartupToolStripMenuItem.Checked;
+            SettingsUtility.SaveSettings(settings);
+        }
+
+        private void exitToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private void helpIndexToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                // Mono runs the file itself instead of its handler, so Linux names the handler.
+                if (ExecutingPlatform.Platform == Platform.Linux)
+                {
+                    Process.Start("xdg-open", "\"" + SpecialFiles.HelpIndexFileName + "\"");
+                }
+                else
+                {
+                    Process.Start(SpecialFiles.HelpIndexFileName);
+                }
+            }
+            catch (Exception exception)
+            {
+                FeedbackUtil.Negative("The help could not be opened: " + exception.Message + "\n\n" + SpecialFiles.HelpIndexFileName);
+            }
+        }
+
+        private void logWindowToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            // A closed log window is disposed; without it the next line opens a new one.
+            if (Logger.LoggingConsole != null && Logger.LoggingConsole.IsDisposed)
+            {
+                Logger.LoggingConsole = null;
+            }
+            Logger.Enable = true;
+            Logger.ShowLogWindow = true;
+            // Logged here, on the UI thread, so the log window is made on this thread.
+            Logger.Log("Log window opened");
+        }
+
+        private void checkForUpdatesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Version version = UpdateManager.GetLatestVersion();
+            if (version == null)
+            {
+                FeedbackUtil.Negative("The latest version could not be read.");
+            }
+            else if (version > ProgramVersion)
+            {
+                FeedbackUtil.Positive("SelriNo " + version + " is available (this is " + ProgramVersion + ").");
+            }
+            else
+            {
+                FeedbackUtil.Positive("SelriNo " + ProgramVersion + " is up to date.");
+            }
+        }
+
+        private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            MessageBox.Show("SelriNo\nVersion " + ProgramVersion, "About SelriNo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        #endregion
     }
 }
