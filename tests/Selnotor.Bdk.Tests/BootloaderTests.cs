@@ -30,7 +30,11 @@ namespace Selnotor.Bdk.Tests
             Assert.True(bootloader.IsBootloader);
 
             // Pages 0 and 2 and the partial page 3 hold data; page 1 is all 0xFF and is not sent.
+            // The stand-in reports the image's first 4 bytes as its version.
             byte[] image = new byte[3 * 256 + 10];
+            image[0] = 9;
+            image[1] = 8;
+            image[3] = 7;
             for (int i = 256; i < 512; i++)
                 image[i] = 0xFF;
             bootloader.PrepareForFirmwareUpdate();
@@ -40,6 +44,12 @@ namespace Selnotor.Bdk.Tests
             device = DeviceTests.Device();
             Assert.False(device.IsBootloader);
             Assert.Equal(pages + 3, device.GetDeviceDiagnosticsReport().FirmwarePagesWritten);
+            Assert.Equal(7, device.GetDeviceVersion().Build);
+
+            // An update with no pages brings back the stand-in's own version for the other tests.
+            device.RequestBootloader();
+            DeviceTests.Device().PrepareForFirmwareUpdate();
+            DeviceTests.Device().StartNewFirmware();
         }
 
         [Fact]
