@@ -1,3 +1,4 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SelriNo.Tests")]
 namespace Selnotor.SelriNo
 {
     using System;
