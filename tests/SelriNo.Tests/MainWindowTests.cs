@@ -344,7 +344,7 @@ namespace Selnotor.SelriNo.Tests
                 Assert.Equal(0x7001, stored.ProductId);
                 Assert.Equal(table, stored.RawEventTable);
 
-                list.Clear();
+                list.Add(Entry(0, ObjectType.OB_MIC, ActionType.None));
                 var load = new LoadActionsFromProfileWindow(fx.Device);
                 load.Show();
                 var profiles = Ui.Get<ListBox>(load, "profilesListBox");
