@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using Selnotor.Bdk;
 using Selnotor.Bdk.Utils;
 using Selnotor.Bdk.VendorInterface;
 using Selnotor.SelriNo.Configuration;
@@ -17,8 +18,8 @@ using Xunit;
 namespace Selnotor.SelriNo.Tests
 {
     /// <summary>
-    /// One main window for the class: shown once, it polls the stand-in device in; closing it
-    /// stops the polling.
+    /// One main window for a test class: shown, it polls the stand-in device in; closing it stops
+    /// the polling, and forgetting the device lets the next window's polling announce it again.
     /// </summary>
     public class MainWindowFixture : IDisposable
     {
@@ -43,6 +44,10 @@ namespace Selnotor.SelriNo.Tests
         public void Dispose()
         {
             Ui.Run(() => Form.Close());
+            if (Device != null)
+            {
+                BuddyDevice.ManualyRemovePluggedInDevice(Device.BuddyDevice);
+            }
         }
     }
 
@@ -214,9 +219,11 @@ namespace Selnotor.SelriNo.Tests
                 Tuple.Create<ActionType, Action<Control>, byte[], string>(ActionType.Mouse, c =>
                 {
                     Ui.Get<ComboBox>(c, "mouseLeftButtonComboBox").SelectedIndex = 1;
+                    Ui.Get<ComboBox>(c, "mouseRightButtonComboBox").SelectedIndex = 2;
+                    Ui.Get<ComboBox>(c, "mouseMiddleButtonComboBox").SelectedIndex = 1;
                     Ui.Get<NumericUpDown>(c, "numericUpDownY").Value = -5;
-                }, new byte[] { 1, 0, 0, 0, 0xFB, 0, 0, 0 },
-                "Send mouse left button pressed, middle button unchaged, right button unchaged to the host. Change mouse position for x: 0, y: -5, mouse wheel: 0."),
+                }, new byte[] { 1, 2, 1, 0, 0xFB, 0, 0, 0 },
+                "Send mouse left button pressed, middle button pressed, right button released to the host. Change mouse position for x: 0, y: -5, mouse wheel: 0."),
                 Tuple.Create<ActionType, Action<Control>, byte[], string>(ActionType.Joystick, c =>
                 {
                     Ui.Get<ComboBox>(c, "buttonComboBox").SelectedIndex = 3;

@@ -15,9 +15,9 @@ namespace Selnotor.SelriNo.Tests
 {
     /// <summary>
     /// Runs the program's forms and controls on one UI thread with its own message loop, as the
-    /// program does, and answers its modal dialogs with a timer. Every test starts with Ui.Run,
-    /// which also prepares the process once: the program finds its shipped files beside
-    /// Application.ExecutablePath and keeps its own files under LocalApplicationData.
+    /// program does, and answers its modal dialogs with a timer. Its first use prepares the
+    /// process: the program finds its shipped files beside Application.ExecutablePath and keeps
+    /// its own (settings, profiles, voice commands) in a data folder beside the tests.
     /// </summary>
     public static class Ui
     {
@@ -37,9 +37,13 @@ namespace Selnotor.SelriNo.Tests
             {
                 mono_runtime_set_main_args(args.Length, args);
             }
-            // Mono reads XDG_DATA_HOME on every LocalApplicationData lookup.
-            string home = Path.Combine(Path.GetTempPath(), "SelriNo.Tests." + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, ".local", "share"));
+            // Mono reads XDG_DATA_HOME on every LocalApplicationData lookup; each run starts empty.
+            string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData");
+            if (Directory.Exists(data))
+            {
+                Directory.Delete(data, true);
+            }
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
 
             // The thread must not touch this class's statics before this constructor ends.
             var ready = new ManualResetEvent(false);
@@ -68,11 +72,16 @@ namespace Selnotor.SelriNo.Tests
         public static void Run(Action action)
         {
             Exception error = null;
-            invoker.Invoke(new Action(() =>
+            IAsyncResult done = invoker.BeginInvoke(new Action(() =>
             {
                 try { action(); }
                 catch (Exception e) { error = e; }
             }));
+            // A dialog nobody answers must not hang the run.
+            if (!done.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(60)))
+            {
+                throw new TimeoutException("The UI thread is blocked, e.g. by an unanswered dialog.");
+            }
             if (error != null)
             {
                 ExceptionDispatchInfo.Capture(error).Throw();
