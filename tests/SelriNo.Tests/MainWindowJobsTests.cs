@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
@@ -21,26 +20,13 @@ namespace Selnotor.SelriNo.Tests
     /// </summary>
     public class MainWindowJobsTests : IDisposable
     {
-        [DllImport("__Internal")]
-        static extern int mono_runtime_set_main_args(int argc, string[] argv);
-
-        readonly string oldDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        readonly string oldDataHome;
         readonly string dataHome = Path.Combine(Path.GetTempPath(), "SelriNo.Tests." + Guid.NewGuid().ToString("N"));
-
-        static MainWindowJobsTests()
-        {
-            // The program finds its shipped files beside Application.ExecutablePath: the SelriNo.exe
-            // copied beside the tests, not the test host.
-            string[] args = Environment.GetCommandLineArgs();
-            args[0] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelriNo.exe");
-            if (Type.GetType("Mono.Runtime") != null)
-            {
-                mono_runtime_set_main_args(args.Length, args);
-            }
-        }
 
         public MainWindowJobsTests()
         {
+            Ui.Prepare();
+            oldDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             // Mono reads XDG_DATA_HOME on every LocalApplicationData lookup.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
         }
