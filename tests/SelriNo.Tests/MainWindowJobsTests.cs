@@ -214,7 +214,7 @@ namespace Selnotor.SelriNo.Tests
             BuddyDevice device = BuddyDevice.GetFirstBuddyDevice();
             Version before = FirmwareUtility.ToVersion(device.GetDeviceVersion());
 
-            BuddyFirmware firmware = FirmwareUtility.FindNewerFirmware(device);
+            BuddyFirmware firmware = FirmwareUtility.FindNewerFirmware(before);
             Assert.Equal("7.8.9", firmware.Version);
             try
             {
@@ -222,8 +222,9 @@ namespace Selnotor.SelriNo.Tests
 
                 BuddyDevice back = BuddyDevice.GetFirstBuddyDevice();
                 Assert.False(back.IsBootloader);
-                Assert.Equal(new Version(7, 8, 9), FirmwareUtility.ToVersion(back.GetDeviceVersion()));
-                Assert.Null(FirmwareUtility.FindNewerFirmware(back));
+                Version after = FirmwareUtility.ToVersion(back.GetDeviceVersion());
+                Assert.Equal(new Version(7, 8, 9), after);
+                Assert.Null(FirmwareUtility.FindNewerFirmware(after));
             }
             finally
             {
@@ -242,7 +243,7 @@ namespace Selnotor.SelriNo.Tests
             {
                 WriteLocalFirmware(1, 9, 999);
 
-                Assert.Null(FirmwareUtility.FindNewerFirmware(BuddyDevice.GetFirstBuddyDevice()));
+                Assert.Null(FirmwareUtility.FindNewerFirmware(FirmwareUtility.ToVersion(BuddyDevice.GetFirstBuddyDevice().GetDeviceVersion())));
             }
             finally
             {

@@ -21,9 +21,9 @@ namespace Selnotor.SelriNo.Utils
         }
 
         /// <summary>
-        /// The newest firmware file when it is newer than the device's firmware, else null.
+        /// The newest firmware file when it is newer than the device's firmware version, else null.
         /// </summary>
-        public static BuddyFirmware FindNewerFirmware(BuddyDevice device)
+        public static BuddyFirmware FindNewerFirmware(Version deviceVersion)
         {
             var firmwares = new List<BuddyFirmware>();
             var serializer = new XmlSerializer(typeof(BuddyFirmware));
@@ -44,7 +44,7 @@ namespace Selnotor.SelriNo.Utils
             }
             firmwares.Sort(new FirmwareComparer());
 
-            if (firmwares.Count == 0 || new Version(firmwares[0].Version) <= ToVersion(device.GetDeviceVersion()))
+            if (firmwares.Count == 0 || new Version(firmwares[0].Version) <= deviceVersion)
             {
                 return null;
             }

@@ -485,7 +485,7 @@ namespace Selnotor.SelriNo.Windows
         {
             BuddyDevice device = selectedDevice.BuddyDevice;
             Version deviceVersion = FirmwareUtility.ToVersion(device.GetDeviceVersion());
-            BuddyFirmware firmware = FirmwareUtility.FindNewerFirmware(device);
+            BuddyFirmware firmware = FirmwareUtility.FindNewerFirmware(deviceVersion);
             if (firmware == null)
             {
                 FeedbackUtil.Positive("The device's firmware " + deviceVersion + " is up to date.");
@@ -572,7 +572,7 @@ namespace Selnotor.SelriNo.Windows
             }
             else if (version > ProgramVersion)
             {
-                FeedbackUtil.Positive("SelriNo " + version + " is available (this is " + ProgramVersion + ").");
+                ShowNewerVersion(version);
             }
             else
             {
