@@ -283,7 +283,8 @@ namespace Selnotor.SelriNo.Windows
         {
             if (ShowMinimized)
             {
-                this.WindowState = FormWindowState.Minimized;
+                // Set once the window is up: Mono drops a window state set before it is mapped.
+                BeginInvoke((MethodInvoker)(() => this.WindowState = FormWindowState.Minimized));
             }
 
             BuddyDevice.BuddyDevicePluggedIn += BuddyDevice_BuddyDevicePluggedIn;
