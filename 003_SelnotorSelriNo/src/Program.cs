@@ -2,9 +2,11 @@
 namespace Selnotor.SelriNo
 {
     using System;
+    using System.IO;
     using System.Threading;
     using System.Security.AccessControl;
     using System.Windows.Forms;
+    using Selnotor.SelriNo.Utils;
     using Selnotor.SelriNo.Windows;
     using Selnotor.Log;
     using Brabevia.SharpHid;
@@ -20,6 +22,13 @@ namespace Selnotor.SelriNo
         /// run side by side.
         /// </summary>
         const string mutex_id = "SelriNo Application";
+
+        /// <summary>
+        /// Under Mono a named mutex is local to its process, so on Linux a copy also locks this
+        /// file for its whole life; the system drops the lock when the process ends, also when it
+        /// is killed.
+        /// </summary>
+        static FileStream lockFile;
 
         [STAThread]
         static void Main( string[] args )
@@ -66,7 +75,7 @@ namespace Selnotor.SelriNo
                         // Waits up to one second, which gives a copy that is just closing time to
                         // release the mutex.
                         hasHandle = mutex.WaitOne( 1000, false );
-                        if( !hasHandle )
+                        if( !hasHandle || !LockFile() )
                         {
                             MessageBox.Show("Another version of SelriNo is already running.", "SelriNo", MessageBoxButtons.OK, MessageBoxIcon.Information );
                             return;
@@ -88,6 +97,26 @@ namespace Selnotor.SelriNo
                     if( hasHandle )
                         mutex.ReleaseMutex();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Returns false when another copy holds the lock. Only Linux needs it.
+        /// </summary>
+        static bool LockFile()
+        {
+            if( ExecutingPlatform.Platform != Platform.Linux )
+                return true;
+
+            lockFile = new FileStream( Path.Combine( SpecialFolders.Local, "SelriNo.lock" ), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite );
+            try
+            {
+                lockFile.Lock( 0, 1 );
+                return true;
+            }
+            catch( IOException )
+            {
+                return false;
             }
         }
 
