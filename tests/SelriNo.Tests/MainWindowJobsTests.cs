@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
@@ -15,8 +17,9 @@ using Xunit;
 namespace Selnotor.SelriNo.Tests
 {
     /// <summary>
-    /// The main window's own jobs, through the classes its menu items call, on the stand-in
-    /// device. Each test keeps the program's local files in a fresh folder.
+    /// The program's own jobs: its start under Mono, with SelriNo.exe from beside the tests running
+    /// as its own process, and the main window's menu items, through the classes they call, on the
+    /// stand-in device. Each test keeps the program's local files in a fresh folder.
     /// </summary>
     public class MainWindowJobsTests : IDisposable
     {
@@ -249,6 +252,89 @@ namespace Selnotor.SelriNo.Tests
             {
                 Environment.SetEnvironmentVariable("HIDAPI_STUB_VERSION", oldVersion);
             }
+        }
+
+        static Process Start(string file, string arguments)
+        {
+            var start = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            // The startup update check goes to a closed local port.
+            start.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:1/";
+            return Process.Start(start);
+        }
+
+        static string Output(string file, string arguments)
+        {
+            using (Process process = Start(file, arguments))
+            {
+                return process.StandardOutput.ReadToEnd();
+            }
+        }
+
+        static Process StartSelriNo(string arguments)
+        {
+            return Start("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelriNo.exe") + "\" " + arguments);
+        }
+
+        static void Stop(Process process)
+        {
+            process.Kill();
+            process.WaitForExit();
+            process.Dispose();
+        }
+
+        [Fact]
+        public void AMinimizedStartEndsWithTheWindowIconic()
+        {
+            // Only a window manager iconifies a window; openbox runs the command once it is ready.
+            string ready = Path.Combine(dataHome, "openbox-ready");
+            Directory.CreateDirectory(dataHome);
+            Process windowManager = Start("openbox", "--sm-disable --startup \"touch " + ready + "\"");
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(ready), 20000));
+                Process copy = StartSelriNo("MINIMIZED");
+                try
+                {
+                    Func<bool> iconic = () => Output("xprop", "-name SelriNo WM_STATE").Contains("Iconic");
+                    Assert.True(SpinWait.SpinUntil(iconic, 20000));
+                    // A state set too early is undone once the window is up.
+                    Thread.Sleep(1000);
+                    Assert.True(iconic());
+                }
+                finally
+                {
+                    Stop(copy);
+                }
+            }
+            finally
+            {
+                Stop(windowManager);
+            }
+        }
+
+        /// <summary>
+        /// The Linux part of the single-copy check, as a second copy in this process takes it.
+        /// </summary>
+        static bool LockFile()
+        {
+            return (bool)typeof(Program).GetMethod("LockFile", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+        }
+
+        [Fact]
+        public void ASecondCopyIsRefusedUntilTheFirstEnds()
+        {
+            Process first = StartSelriNo("");
+            try
+            {
+                // /proc/locks lists the first copy's lock once it holds it.
+                Assert.True(SpinWait.SpinUntil(() => File.ReadAllText("/proc/locks").Contains(" " + first.Id + " "), 20000));
+                Assert.False(LockFile());
+            }
+            finally
+            {
+                Stop(first);
+            }
+            Assert.True(LockFile());
         }
     }
 }
