@@ -59,7 +59,7 @@ namespace Selnotor.Log
                 {
                     // The message is formatted a second time, so the console and file timestamps
                     // can differ when a second boundary falls between them.
-                    LoggingConsole.OutputText(FormatLogMessage(format, args));
+                    LoggingConsole.OutputText("{0}", FormatLogMessage(format, args));
                 }
 
                 Output.WriteLine(FormatLogMessage(format, args));

@@ -22,14 +22,28 @@ namespace Selnotor.Bdk.Tests
             {
                 Logger.Enable = true;
                 Logger.Log("device answered {0}", id);
-                // Read while the logger still holds the file open: the line is there at once.
+                // With the log window on, text that holds braces reaches the window and the file.
+                Logger.ShowLogWindow = true;
+                Logger.Log("profile {0}", "{" + id + "}");
+                Assert.Contains("profile {" + id + "}", Logger.LoggingConsole.Controls[0].Text);
+                // Read while the logger still holds the file open: the lines are there at once.
                 using (StreamReader reader = new StreamReader(
                     new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                    Assert.Contains("device answered " + id, reader.ReadToEnd());
+                {
+                    string text = reader.ReadToEnd();
+                    Assert.Contains("device answered " + id, text);
+                    Assert.Contains("profile {" + id + "}", text);
+                }
             }
             finally
             {
                 Logger.Enable = false;
+                Logger.ShowLogWindow = false;
+                if (Logger.LoggingConsole != null)
+                {
+                    Logger.LoggingConsole.Dispose();
+                    Logger.LoggingConsole = null;
+                }
                 Logger.Output.Dispose();
                 Logger.Output = null;
                 if (!existed)
