@@ -265,6 +265,17 @@ namespace Selnotor.SelriNo.Tests
                     Assert.Equal(cases[i].Item3, ActionBytes(rows[i].EventTableEntry));
                     Assert.Equal(cases[i].Item4, Grid.Rows[i].Cells[2].Value);
                 }
+
+                // Moving from the entry with a key to one with only Left Shift leaves the latter as it is.
+                var bytes = BinarySerializer.ToByteArray(Entry(2, ObjectType.OB_BUTTON, ActionType.Keyboard).EventTableEntry);
+                bytes[5] = 2;
+                bytes[6] = 0xE1;
+                var shift = new EventTableEntryPresenter(BinarySerializer.FromByteArray<EventTableEntry>(bytes));
+                fx.Device.EventTableEntryList.Add(shift);
+                Choose("Button 3");
+                Grid.CurrentCell = Grid.Rows[0].Cells[0];
+                Grid.CurrentCell = Grid.Rows[cases.Count].Cells[0];
+                Assert.Equal(new byte[] { 0, 2, 0xE1, 0, 0, 0, 0, 0 }, ActionBytes(shift.EventTableEntry));
             });
         }
 
@@ -374,6 +385,16 @@ namespace Selnotor.SelriNo.Tests
                 answered();
                 load.Close();
                 Assert.DoesNotContain(name + " renamed", names());
+
+                // A profile added and listed before the save is kept, and its empty table reads back.
+                var manager = new ProfilesManager();
+                manager.AddDeviceProfile(new DeviceProfile { ProductId = 0x7001, ProfileName = name + " empty", RawEventTable = new byte[0], Custom = true });
+                Assert.Contains(name + " empty", manager.FilterForProductId(0x7001).Select(p => p.ProfileName));
+                manager.SaveToFile();
+                manager = new ProfilesManager();
+                var empty = manager.FilterForProductId(0x7001).Single(p => p.ProfileName == name + " empty");
+                Assert.Empty(empty.RawEventTable);
+                manager.DeleteProfile(empty);
             });
         }
     }

@@ -32,9 +32,9 @@ namespace Selnotor.SelriNo.Configuration
                 // ProductId is stored as hex text such as "0x1A2B"; base 16 parsing accepts the 0x
                 // prefix.
                 profile.ProductId = Convert.ToInt32(node.Attributes.GetNamedItem("ProductId").Value, 16);
-                // The event table is the element's first child text, written as base64 by
-                // Serialize; an empty element leaves FirstChild null.
-                profile.RawEventTable = Convert.FromBase64String(node.FirstChild.Value);
+                // The event table is the element's text, written as base64 by Serialize; an empty
+                // element gives an empty table.
+                profile.RawEventTable = Convert.FromBase64String(node.InnerText);
                 profiles.Add(profile);
             }
 
@@ -44,28 +44,29 @@ namespace Selnotor.SelriNo.Configuration
         public static void Serialize(string filename, List<DeviceProfile> profiles)
         {
             // The file is overwritten each time and holds the whole list.
-            XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
-            writer.WriteStartDocument();
-            writer.WriteStartElement("DeviceProfiles");
-            writer.WriteAttributeString("Version", "1.0.0");
-            foreach (DeviceProfile profile in profiles)
+            using (XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8))
             {
-                writer.WriteStartElement("DeviceProfile");
-                writer.WriteStartAttribute("ProfileName");
-                writer.WriteString(profile.ProfileName);
-                writer.WriteEndAttribute();
-                writer.WriteStartAttribute("ProductId");
-                // Written as uppercase hex with a 0x prefix, e.g. 6699 becomes "0x1A2B", matching
-                // the base 16 parse on load.
-                writer.WriteValue(string.Format("0x{0:X}", profile.ProductId));
-                writer.WriteEndAttribute();
-                // RawEventTable must not be null here.
-                writer.WriteBase64(profile.RawEventTable, 0, profile.RawEventTable.Length);
+                writer.WriteStartDocument();
+                writer.WriteStartElement("DeviceProfiles");
+                writer.WriteAttributeString("Version", "1.0.0");
+                foreach (DeviceProfile profile in profiles)
+                {
+                    writer.WriteStartElement("DeviceProfile");
+                    writer.WriteStartAttribute("ProfileName");
+                    writer.WriteString(profile.ProfileName);
+                    writer.WriteEndAttribute();
+                    writer.WriteStartAttribute("ProductId");
+                    // Written as uppercase hex with a 0x prefix, e.g. 6699 becomes "0x1A2B",
+                    // matching the base 16 parse on load.
+                    writer.WriteValue(string.Format("0x{0:X}", profile.ProductId));
+                    writer.WriteEndAttribute();
+                    // RawEventTable must not be null here.
+                    writer.WriteBase64(profile.RawEventTable, 0, profile.RawEventTable.Length);
+                    writer.WriteEndElement();
+                }
                 writer.WriteEndElement();
+                writer.WriteEndDocument();
             }
-            writer.WriteEndElement();
-            writer.WriteEndDocument();
-            writer.Close();
         }
         #endregion
     }

@@ -55,7 +55,6 @@ namespace Selnotor.SelriNo.Utils
         public List<DeviceProfile> FilterForProductId(int productId)
         {
             List<DeviceProfile> list = new List<DeviceProfile>();
-            RefreshProfiles();
             foreach (DeviceProfile profile in DeviceProfiles)
             {
                 if (profile.ProductId == productId)
@@ -79,6 +78,9 @@ namespace Selnotor.SelriNo.Utils
                 if (profile.Custom == true)
                     customProfiles.Add(profile);
             DeviceProfileSerializtor.Serialize(SpecialFiles.DeviceProfilesLocalFileName, customProfiles);
+            // Reread once all is saved, so a shipped preset that a removed or renamed one hid
+            // shows again.
+            RefreshProfiles();
         }
 
         /// <summary>

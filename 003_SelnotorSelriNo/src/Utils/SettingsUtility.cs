@@ -40,15 +40,14 @@ namespace Selnotor.SelriNo.Utils
 
 			XmlSerializer serializer = new XmlSerializer(typeof(Settings));
 
-			// FileMode.Open fails if the file vanished after the exists check; if Deserialize
-			// throws on malformed XML, the Close below is skipped and the handle stays open.
-			FileStream stream = new FileStream(fileName, FileMode.Open);
+			// FileMode.Open fails if the file vanished after the exists check; the stream is
+			// closed even when Deserialize throws on malformed XML.
+			using (FileStream stream = new FileStream(fileName, FileMode.Open))
+			{
+				Settings savedConfig = (Settings) serializer.Deserialize(stream);
 
-			Settings savedConfig = (Settings) serializer.Deserialize(stream);
-
-			stream.Close();
-
-			return savedConfig;
+				return savedConfig;
+			}
 		}
 
 		public static void SaveSettings(Settings settings)
@@ -57,13 +56,12 @@ namespace Selnotor.SelriNo.Utils
 
 			// FileMode.Create truncates any existing file, so a failing Serialize leaves the
 			// settings file partly written.
-			FileStream stream = new FileStream(fileName, FileMode.Create);
+			using (FileStream stream = new FileStream(fileName, FileMode.Create))
+			{
+				XmlSerializer serializer = new XmlSerializer(typeof(Settings));
 
-			XmlSerializer serializer = new XmlSerializer(typeof(Settings));
-
-			serializer.Serialize(stream, settings);
-
-			stream.Close();
+				serializer.Serialize(stream, settings);
+			}
 		}
 	}
 }

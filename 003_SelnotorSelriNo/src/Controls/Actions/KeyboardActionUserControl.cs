@@ -309,7 +309,10 @@ namespace Selnotor.SelriNo.Controls.Actions
             {
                 box.Checked = false;
             }
+            // Cleared without its handler, which would write the empty display into the entry.
+            keysComboBox.SelectedValueChanged -= this.Action_Changed;
             keysComboBox.SelectedItem = null;
+            keysComboBox.SelectedValueChanged += this.Action_Changed;
 
             unsafe
             {
