@@ -306,8 +306,10 @@ namespace Selnotor.Bdk
         /// </summary>
         private static void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            // Disabled while enumerating so that passes cannot overlap, and re-enabled at the end.
-            Timer.Enabled = false;
+            // Disabled while enumerating so that passes cannot overlap, and re-enabled at the end
+            // unless polling was stopped meanwhile.
+            if (Timer != null)
+                Timer.Enabled = false;
             Selnotor.Log.Logger.Log("Polling timer elapsed");
 
             List<BuddyDevice> currentList
@@ -364,8 +366,14 @@ namespace Selnotor.Bdk
                     }
                     catch { }
                 }
+                else
+                {
+                    // Only the tracked instance is kept, so this pass's copy closes its handle.
+                    bd.IHidInterface.close();
+                }
             }
-            Timer.Enabled = true;
+            if (Timer != null)
+                Timer.Enabled = true;
         }
 
         /// <summary>

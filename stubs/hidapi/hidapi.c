@@ -16,8 +16,10 @@
  * makes every open handle fail (-1). HIDAPI_STUB_SERIAL and HIDAPI_STUB_VERSION ("1.2.300")
  * override the serial number and the firmware version.
  */
+#include <fcntl.h>
 #include <stdio.h>
 #include <stdlib.h>
+#include <unistd.h>
 #include <string.h>
 #include <wchar.h>
 
@@ -32,7 +34,7 @@ struct hid_device_info {
     struct hid_device_info *next;
 };
 
-typedef struct hid_device_ { int iface, generation; } hid_device;
+typedef struct hid_device_ { int iface, generation, fd; } hid_device;
 
 enum { RESET = 1, VERSION = 3, READ_PARAM = 4, WRITE_PARAM = 5, UPDATE_PARAM = 6, FW_PREPARE = 12,
        FW_WRITE = 13, REQUEST_BOOTLOADER = 17, FORGET = 19, GET_DETAILS = 27, CAPABILITIES = 31,
@@ -193,10 +195,11 @@ hid_device *hid_open_path(const char *path)
     d = malloc(sizeof *d);
     d->iface = i;
     d->generation = generation;
+    d->fd = open("/dev/null", O_RDONLY); /* held until closed, as hidraw holds its device node */
     return d;
 }
 
-void hid_close(hid_device *d) { free(d); }
+void hid_close(hid_device *d) { close(d->fd); free(d); }
 
 /* Feature reports reach only the vendor interface, and only through a handle of the current mode. */
 static int valid(hid_device *d) { return d && d->generation == generation && d->iface == 0; }

@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
 
 using Xunit;
 
@@ -70,6 +75,12 @@ namespace Selnotor.Bdk.Tests
                 DeviceTests.Device().StartNewFirmware();
                 Assert.Equal("out 7002", Next(events));
                 Assert.Equal("in 7001", Next(events));
+
+                // The polls at 2 s and 4 s find the tracked device again and close what they open.
+                BuddyDevice.StartDevicePolling();
+                int handles = OpenHandles();
+                Thread.Sleep(5000);
+                Assert.Equal(handles, OpenHandles());
             }
             finally
             {
@@ -77,6 +88,19 @@ namespace Selnotor.Bdk.Tests
                 BuddyDevice.BuddyDevicePluggedIn -= pluggedIn;
                 BuddyDevice.BuddyDevicePluggedOut -= pluggedOut;
             }
+        }
+
+        [DllImport("libc")]
+        static extern int readlink(string path, byte[] buffer, int size);
+
+        /// <summary>
+        /// The stand-in device holds /dev/null open for each open handle.
+        /// </summary>
+        static int OpenHandles()
+        {
+            byte[] target = new byte[256];
+            return Directory.GetFiles("/proc/self/fd").Count(fd =>
+                Encoding.ASCII.GetString(target, 0, Math.Max(0, readlink(fd, target, target.Length))) == "/dev/null");
         }
 
         /// <summary>
