@@ -62,10 +62,10 @@ namespace Selnotor.Bdk
         {
             get
             {
-                int foo = GetProductId();
-                foreach (int bar in BOOTLOADER_PRODUCTIDs)
+                int productId = GetProductId();
+                foreach (int bootloaderProductId in BOOTLOADER_PRODUCTIDs)
                 {
-                    if (bar == foo)
+                    if (bootloaderProductId == productId)
                         return true;
                 }
                 return false;
@@ -257,7 +257,7 @@ namespace Selnotor.Bdk
             byte[] buff
                 = ReadBufferFromDevice(VendorCommandType.VENDOR_READ_MISC_BLOCK);
 
-            return (MiscBlock)BinarySerializer
+            return BinarySerializer
                 .FromByteArray<MiscBlock>(buff);
         }
 
@@ -380,7 +380,7 @@ namespace Selnotor.Bdk
         /// Raises PluggedOut on the caller's thread, and handler exceptions reach the caller. A
         /// device that is still attached is added back, and announced again, on the next poll.
         /// </summary>
-        public static void ManualyRemovePluggedInDevice(BuddyDevice bd)
+        public static void ManuallyRemovePluggedInDevice(BuddyDevice bd)
         {
             if (_internalList.Contains(bd))
             {
@@ -433,7 +433,7 @@ namespace Selnotor.Bdk
                 loc += maxpl;
             }
 
-            return EventTableSerializator.DeSerialize(parameters);
+            return EventTableSerializer.DeSerialize(parameters);
         }
 
         /// <summary>
@@ -441,7 +441,7 @@ namespace Selnotor.Bdk
         /// </summary>
         public unsafe void SaveDeviceEventTable(List<EventTableEntry> eventTable)
         {
-            byte[] parameters = EventTableSerializator.Serialize(eventTable);
+            byte[] parameters = EventTableSerializer.Serialize(eventTable);
 
             VendorCommand cmd = new VendorCommand
             {
@@ -570,7 +570,7 @@ namespace Selnotor.Bdk
         {
             if (_bootloaderDeviceDetailsLoaded)
                 return _bootloaderDeviceDetails;
-            UInt16 dataLocation = 56;
+            UInt16 chunkSize = 56;
             UInt32 size = 256;
 
             byte[] data = new byte[size];
@@ -582,25 +582,25 @@ namespace Selnotor.Bdk
                 VendorCommand rpg = new VendorCommand
                 {
                     Command = VendorCommandType.VENDOR_GET_DEVICE_DETAILS,
-                    Param1 = dataLocation,
+                    Param1 = chunkSize,
                     Param2 = loc,
                 };
 
                 VendorCommand retInfo = VendorAPI.ExecuteCommand(this.IHidInterface, rpg);
                 Marshal.Copy((IntPtr)retInfo.ReportBuffer, data, (Int32)loc, (Int32)Math
-                    .Min(dataLocation, size - loc));
-                loc += dataLocation;
+                    .Min(chunkSize, size - loc));
+                loc += chunkSize;
             }
             unsafe
             {
-                DeviceDetailsRaw rawDetail = (DeviceDetailsRaw)BinarySerializer.FromByteArray<DeviceDetailsRaw>(data);
+                DeviceDetailsRaw rawDetail = BinarySerializer.FromByteArray<DeviceDetailsRaw>(data);
                 // Each of the 236 detail bytes is XORed with the 16-byte Key in rotation, so byte
                 // 17 uses Key[1].
                 for (int i = 0; i < 236; ++i)
                 {
                     rawDetail.DetailsData[i] = ((Byte)(rawDetail.DetailsData[i] ^ rawDetail.Key[i % 16]));
                 }
-                _bootloaderDeviceDetails = (BootloaderDeviceDetails)BinarySerializer.FromBytePointer<BootloaderDeviceDetails>
+                _bootloaderDeviceDetails = BinarySerializer.FromBytePointer<BootloaderDeviceDetails>
                  (rawDetail.DetailsData);
                 _bootloaderDeviceDetailsLoaded = true;
                 return _bootloaderDeviceDetails;
@@ -633,7 +633,7 @@ namespace Selnotor.Bdk
         /// </summary>
         public unsafe DiagnosticsReport GetDeviceDiagnosticsReport()
         {
-            UInt16 dataLocation = 56;
+            UInt16 chunkSize = 56;
             UInt32 size = 56;
             byte[] data = new byte[size];
             VendorCommand diagCommand = new VendorCommand
@@ -641,16 +641,15 @@ namespace Selnotor.Bdk
                 Command
                     = VendorCommandType.VENDOR_DIAGNOSTICS_REPORT,
                 Param1
-                    = dataLocation,
+                    = chunkSize,
                 Param2
                     = 0,
             };
             VendorCommand retInfo = VendorAPI.ExecuteCommand(this.IHidInterface, diagCommand);
             Marshal.Copy((IntPtr)retInfo.ReportBuffer, data, 0, (Int32)Math
-                .Min(dataLocation, size));
+                .Min(chunkSize, size));
 
-            DiagnosticsReport diagReport = (DiagnosticsReport)BinarySerializer.FromByteArray<DiagnosticsReport>(data);
-            return diagReport;
+            return BinarySerializer.FromByteArray<DiagnosticsReport>(data);
         }
 
         public void RestoreFactorySettings()
@@ -679,7 +678,7 @@ namespace Selnotor.Bdk
         /// returns a zero-padded copy: 100 bytes with a block of 56 becomes 112. An empty array is
         /// returned unchanged.
         /// </summary>
-        private byte[] paddToBlockSize(byte[] image, int blockSize)
+        private byte[] padToBlockSize(byte[] image, int blockSize)
         {
             if (image.Length % blockSize == 0)
                 return image;
@@ -697,8 +696,8 @@ namespace Selnotor.Bdk
         {
             int packageSize = 56;
 
-            // padd image to be at complete 56bytes
-            image = paddToBlockSize(image, packageSize);
+            // pad image to be at complete 56bytes
+            image = padToBlockSize(image, packageSize);
 
             for (var i = 0; i < image.Length / packageSize; ++i)
             {

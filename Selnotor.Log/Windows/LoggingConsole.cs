@@ -20,7 +20,7 @@ namespace Selnotor.Log.Windows {
             outputRichTextBox.Name = "outputRichTextBox";
             outputRichTextBox.Size = new System.Drawing.Size(502, 331);
             outputRichTextBox.TabIndex = 0;
-            outputRichTextBox.Text = $"";
+            outputRichTextBox.Text = "";
             this.AutoScaleDimensions = new System.Drawing.SizeF(6, 13);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(526, 355);

@@ -67,7 +67,7 @@ namespace Selnotor.SelriNo.Utils
 
             Version version = ToVersion(WaitForDevice(idBase, false).GetDeviceVersion());
             // The old instance's handle is gone; the next poll announces the device again.
-            BuddyDevice.ManualyRemovePluggedInDevice(device);
+            BuddyDevice.ManuallyRemovePluggedInDevice(device);
             return version;
         }
 

@@ -155,7 +155,7 @@ namespace Selnotor.SelriNo.Windows
 
             // The device's own list is refilled, so the grid and a later save see the profile's
             // entries.
-            var entries = EventTableSerializator.DeSerialize(profile.RawEventTable);
+            var entries = EventTableSerializer.DeSerialize(profile.RawEventTable);
             DeviceManager.EventTableEntryList.Clear();
             DeviceManager.EventTableEntryList.LoadFromList(entries);
 

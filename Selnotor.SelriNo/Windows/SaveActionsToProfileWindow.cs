@@ -130,7 +130,7 @@ namespace Selnotor.SelriNo.Windows
             profile.ProductId = DeviceManager.BuddyDevice.GetProductId();
             profile.ProfileName = newProfileWindow.ProfileName;
             // Serializes the event table as it stands when the button is pressed.
-            profile.RawEventTable = EventTableSerializator.Serialize(this.DeviceManager.EventTableEntryList.SaveToList());
+            profile.RawEventTable = EventTableSerializer.Serialize(this.DeviceManager.EventTableEntryList.SaveToList());
 
             this.ProfilesManager.AddDeviceProfile(profile);
             // Set before SaveToFile writes the profiles.
@@ -157,7 +157,7 @@ namespace Selnotor.SelriNo.Windows
                 return;
             }
 
-            profile.RawEventTable = EventTableSerializator.Serialize(this.DeviceManager.EventTableEntryList.SaveToList());
+            profile.RawEventTable = EventTableSerializer.Serialize(this.DeviceManager.EventTableEntryList.SaveToList());
             profile.Custom = true;
 
             this.ProfilesManager.SaveToFile();

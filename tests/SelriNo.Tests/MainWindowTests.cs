@@ -46,7 +46,7 @@ namespace Selnotor.SelriNo.Tests
             Ui.Run(() => Form.Close());
             if (Device != null)
             {
-                BuddyDevice.ManualyRemovePluggedInDevice(Device.BuddyDevice);
+                BuddyDevice.ManuallyRemovePluggedInDevice(Device.BuddyDevice);
             }
         }
     }
@@ -331,7 +331,7 @@ namespace Selnotor.SelriNo.Tests
                 fx.Device.LoadEventsFromDevice();
                 Assert.Equal(3, list.Count);
                 Assert.Equal(2, list[1].EventTableEntries.Count);
-                Assert.Equal(EventTableSerializator.Serialize(entries), EventTableSerializator.Serialize(list.SaveToList()));
+                Assert.Equal(EventTableSerializer.Serialize(entries), EventTableSerializer.Serialize(list.SaveToList()));
             }
             finally
             {
@@ -350,7 +350,7 @@ namespace Selnotor.SelriNo.Tests
                 var list = fx.Device.EventTableEntryList;
                 list.Clear();
                 list.Add(Entry(2, ObjectType.OB_BUTTON, ActionType.Joystick));
-                var table = EventTableSerializator.Serialize(list.SaveToList());
+                var table = EventTableSerializer.Serialize(list.SaveToList());
 
                 var save = new SaveActionsToProfileWindow(fx.Device);
                 save.Show();
@@ -369,7 +369,7 @@ namespace Selnotor.SelriNo.Tests
                 Action select = () => profiles.SelectedItem = profiles.Items.Cast<DeviceProfile>().Single(p => p.ProfileName.StartsWith(name));
                 select();
                 Ui.Call(load, "loadButton_Click");
-                Assert.Equal(table, EventTableSerializator.Serialize(list.SaveToList()));
+                Assert.Equal(table, EventTableSerializer.Serialize(list.SaveToList()));
 
                 // The user's own profile can be renamed and deleted.
                 Assert.True(Ui.Get<Button>(load, "renameButton").Enabled);

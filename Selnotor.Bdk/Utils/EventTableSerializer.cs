@@ -11,7 +11,7 @@ namespace Selnotor.Bdk.Utils
     /// bytes. The count marks the table's end, so bytes after it are ignored and an all-zero
     /// buffer is an empty table.
     /// </summary>
-    public static class EventTableSerializator
+    public static class EventTableSerializer
     {
         public static byte[] Serialize(List<EventTableEntry> eventTable)
         {
