@@ -24,11 +24,11 @@ namespace Selnotor.SelriNo.Controls
             toolStrip1.Enabled = false;
         }
 
-        private void MainForm_DeviceSelectionChanged(DeviceManager devicePresenter)
+        private void MainForm_DeviceSelectionChanged(DeviceManager deviceManager)
         {
-            if(CurrentDevice != devicePresenter)
+            if(CurrentDevice != deviceManager)
             {
-                CurrentDevice = devicePresenter;
+                CurrentDevice = deviceManager;
                 // The selected device object belongs to the previous device. Clearing it makes the
                 // reload show the "Please select device object" state.
                 CurrentDeviceObjectImagePresenter = null;
@@ -37,7 +37,7 @@ namespace Selnotor.SelriNo.Controls
             }
             // This runs even when the device did not change, so a null device always disables the
             // toolbar.
-            toolStrip1.Enabled = devicePresenter==null?false:true;
+            toolStrip1.Enabled = deviceManager==null?false:true;
         }
    
         private void SaveActionsToolStripButton_Click(object sender, EventArgs e)
@@ -74,21 +74,21 @@ namespace Selnotor.SelriNo.Controls
 
         private void AddActionToolStripButton_Click(object sender, EventArgs e)
         {
-            var newactionWindow = new NewActionWindow(CurrentDeviceObjectImagePresenter.DeviceObject);
-            newactionWindow.Owner = MainForm.MainFormReference;
+            var newActionWindow = new NewActionWindow(CurrentDeviceObjectImagePresenter.DeviceObject);
+            newActionWindow.Owner = MainForm.MainFormReference;
             // Only Cancel discards the new entry. Any other dialog result adds it.
-            if(newactionWindow.ShowDialog() == global::System.Windows.Forms.DialogResult.Cancel)
+            if(newActionWindow.ShowDialog() == global::System.Windows.Forms.DialogResult.Cancel)
             {
                 return;
             }
-            CurrentDevice.EventTableEntryList.Add(newactionWindow.EventTableEntryPresenter);
+            CurrentDevice.EventTableEntryList.Add(newActionWindow.EventTableEntryPresenter);
 
             LoadActionsForCurrentDeviceObject();
 
             List<EventTableEntryPresenter> presenterList = GetCurrentEventTableList();
             // The grid is now bound to the rebuilt list for the current device object. A
             // presenter's index in that list is therefore its row index.
-            SelectRow(deviceObjectEventsDataGrid.Rows[presenterList.IndexOf(newactionWindow.EventTableEntryPresenter)]);
+            SelectRow(deviceObjectEventsDataGrid.Rows[presenterList.IndexOf(newActionWindow.EventTableEntryPresenter)]);
         }
 
         private void RemoveActionToolStripButton_Click(object sender, EventArgs e)

@@ -97,19 +97,19 @@ namespace Selnotor.SelriNo.Controls.Actions
             this.operationComboBox.SelectedValueChanged += this.Action_Changed;
         }
 
-        private event EventTableEntryPresenterChangedHandler EventTableEntryPresenterChangedhandler;
+        private event EventTableEntryPresenterChangedHandler eventTableEntryPresenterChanged;
 
 		public event EventTableEntryPresenterChangedHandler EventTableEntryPresenterChanged
 		{
 			add
             {
-				this.EventTableEntryPresenterChangedhandler = (EventTableEntryPresenterChangedHandler) 
-                    Delegate.Combine(this.EventTableEntryPresenterChangedhandler, value);
+				this.eventTableEntryPresenterChanged = (EventTableEntryPresenterChangedHandler) 
+                    Delegate.Combine(this.eventTableEntryPresenterChanged, value);
 			}
 			remove
             {
-				this.EventTableEntryPresenterChangedhandler = (EventTableEntryPresenterChangedHandler) 
-                    Delegate.Remove(this.EventTableEntryPresenterChangedhandler, value);
+				this.eventTableEntryPresenterChanged = (EventTableEntryPresenterChangedHandler) 
+                    Delegate.Remove(this.eventTableEntryPresenterChanged, value);
 			}
 		}
 
@@ -421,10 +421,10 @@ namespace Selnotor.SelriNo.Controls.Actions
                 }
             }
 
-            UsbChar keyCode = keysComboBox.SelectedItem as UsbChar;
-            if (keyCode != null)
+            UsbChar usbChar = keysComboBox.SelectedItem as UsbChar;
+            if (usbChar != null)
             {
-                keyCodes[i] = keyCode.Code;
+                keyCodes[i] = usbChar.Code;
             }
 
             unsafe
@@ -460,10 +460,10 @@ namespace Selnotor.SelriNo.Controls.Actions
         /// </summary>
         private void UpdateControlsVisibility(KeyActionOperation operation)
         {
-            bool enabled = !(operation == KeyActionOperation.ReleaseAll);
-            keysComboBox.Visible = enabled;
-            keyLabel.Visible = enabled;
-            modifiersGroupBox.Visible = enabled;
+            bool visible = !(operation == KeyActionOperation.ReleaseAll);
+            keysComboBox.Visible = visible;
+            keyLabel.Visible = visible;
+            modifiersGroupBox.Visible = visible;
         }
 
         private void groupBox1_Enter(object sender, EventArgs e)
@@ -473,9 +473,9 @@ namespace Selnotor.SelriNo.Controls.Actions
 
         private void FireChangedEvent()
         {
-            if (this.EventTableEntryPresenterChangedhandler != null)
+            if (this.eventTableEntryPresenterChanged != null)
             {
-                this.EventTableEntryPresenterChangedhandler(EventTableEntryPresenter);
+                this.eventTableEntryPresenterChanged(EventTableEntryPresenter);
             }
         }
 	}
