@@ -38,7 +38,7 @@ typedef struct hid_device_ { int iface, generation, fd; } hid_device;
 
 enum { RESET = 1, VERSION = 3, READ_PARAM = 4, WRITE_PARAM = 5, UPDATE_PARAM = 6, FW_PREPARE = 12,
        FW_WRITE = 13, REQUEST_BOOTLOADER = 17, FORGET = 19, GET_DETAILS = 27, CAPABILITIES = 31,
-       DIAGNOSTICS = 33, WRITE_AUX = 34, READ_MISC = 37, WRITE_MISC = 38 };
+       DIAGNOSTICS = 33, WRITE_AUX = 34, READ_MISC_BLOCK = 37, WRITE_MISC_BLOCK = 38 };
 enum { PASS = 0, PARAM_ERROR = 2, NOT_PROCESSED = 0x0A };
 enum { FW_BASE = 16384, FW_SIZE = 114688, PAYLOAD = 56 };
 
@@ -132,8 +132,8 @@ static int run(const unsigned char *q, unsigned char *a)
     case READ_PARAM: return chunk(q, a, stored, sizeof stored, 0);
     case WRITE_PARAM: return chunk(q, a, staging, sizeof staging, 1);
     case UPDATE_PARAM: memcpy(stored, staging, sizeof stored); return PASS;
-    case READ_MISC: return chunk(q, a, misc, sizeof misc, 0);
-    case WRITE_MISC: return chunk(q, a, misc, sizeof misc, 1);
+    case READ_MISC_BLOCK: return chunk(q, a, misc, sizeof misc, 0);
+    case WRITE_MISC_BLOCK: return chunk(q, a, misc, sizeof misc, 1);
     case WRITE_AUX: return chunk(q, a, aux, sizeof aux, 1);
     case FORGET:
         memset(stored, 0, sizeof stored); memset(staging, 0, sizeof staging); memset(misc, 0, sizeof misc);
