@@ -147,7 +147,7 @@ namespace Selnotor.SelriNo.Configuration
             return deviceConfigurations;
         }
 
-        public static List<Color> LoadColorsFromHex(int hex)
+        public static List<Color> LoadColorsFromHex(int mask)
         {
             var colorList = new List<Color>();
             // The result follows the enum's declared order, not the order of the bits in the mask.
@@ -156,7 +156,7 @@ namespace Selnotor.SelriNo.Configuration
                 // Subset test: a colour is added only when every bit of its value is set in the
                 // mask. For a mask of 0x6, members valued 2 and 4 are added and 1 is not. A member
                 // valued 0 always passes.
-                if (((int) color & hex) == (int) color)
+                if (((int) color & mask) == (int) color)
                     colorList.Add(color);
             }
 

@@ -6,7 +6,7 @@ using System.IO;
 
 namespace Selnotor.SelriNo.Configuration
 {
-    internal class DeviceProfileSerializtor
+    internal class DeviceProfileSerializer
     {
         #region Public Methods
 

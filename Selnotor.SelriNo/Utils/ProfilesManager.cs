@@ -23,24 +23,24 @@ namespace Selnotor.SelriNo.Utils
         /// </summary>
         private void RefreshProfiles()
         {
-            List<DeviceProfile> productProfiles = DeviceProfileSerializtor.DeSerialize(SpecialFiles.DeviceProfilesInstallationFileName);
-            List<DeviceProfile> localProfiles = DeviceProfileSerializtor.DeSerialize(SpecialFiles.DeviceProfilesLocalFileName);
+            List<DeviceProfile> productProfiles = DeviceProfileSerializer.DeSerialize(SpecialFiles.DeviceProfilesInstallationFileName);
+            List<DeviceProfile> localProfiles = DeviceProfileSerializer.DeSerialize(SpecialFiles.DeviceProfilesLocalFileName);
             DeviceProfiles = new List<DeviceProfile>();
-            bool b;
+            bool hiddenByLocal;
             foreach (DeviceProfile p in productProfiles)
             {
-                b = false;
+                hiddenByLocal = false;
                 foreach (DeviceProfile lp in localProfiles)
                 {
                     if (lp.ProductId == p.ProductId)
                     {
-                        // Ordinal, case-sensitive match, so "Voice" and "voice" are kept as two
+                        // Case-sensitive match, so "Voice" and "voice" are kept as two
                         // presets.
                         if (string.Compare(lp.ProfileName, p.ProfileName) == 0)
-                            b = true;
+                            hiddenByLocal = true;
                     }
                 }
-                if (!b)
+                if (!hiddenByLocal)
                     DeviceProfiles.Add(p);
             }
             foreach (DeviceProfile p in localProfiles)
@@ -77,7 +77,7 @@ namespace Selnotor.SelriNo.Utils
             foreach (DeviceProfile profile in DeviceProfiles)
                 if (profile.Custom == true)
                     customProfiles.Add(profile);
-            DeviceProfileSerializtor.Serialize(SpecialFiles.DeviceProfilesLocalFileName, customProfiles);
+            DeviceProfileSerializer.Serialize(SpecialFiles.DeviceProfilesLocalFileName, customProfiles);
             // Reread once all is saved, so a shipped preset that a removed or renamed one hid
             // shows again.
             RefreshProfiles();

@@ -16,7 +16,6 @@ namespace Selnotor.SelriNo.Utils
 		public static string GetSettingsFileName()
 		{
 			string appData;
-			string configFile;
 
 			appData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 			appData = Path.Combine(appData, "SelnoTor Speech/SelriNo.net/Configuration");
@@ -25,9 +24,7 @@ namespace Selnotor.SelriNo.Utils
 			if (Directory.Exists(appData) == false)
 				Directory.CreateDirectory(appData);
 
-			configFile = Path.Combine(appData, "Settings.xml");
-
-			return configFile;
+			return Path.Combine(appData, "Settings.xml");
 		}
 
 		public static Settings LoadSettings()
@@ -44,9 +41,7 @@ namespace Selnotor.SelriNo.Utils
 			// closed even when Deserialize throws on malformed XML.
 			using (FileStream stream = new FileStream(fileName, FileMode.Open))
 			{
-				Settings savedConfig = (Settings) serializer.Deserialize(stream);
-
-				return savedConfig;
+				return (Settings) serializer.Deserialize(stream);
 			}
 		}
 

@@ -77,16 +77,16 @@ namespace Selnotor.SelriNo.Utils
                 catch
                 { }
 
-                System.Version Version = null;
+                System.Version latestVersion = null;
 
                 if (version != null)
                 {
-                    Version = new System.Version(version);
+                    latestVersion = new System.Version(version);
                 }
 
                 if( LatestVersionCompleted != null )
                 {
-                    LatestVersionCompleted( Version );
+                    LatestVersionCompleted( latestVersion );
                 }
             }
             catch (System.Exception e)

@@ -176,13 +176,13 @@ namespace Selnotor.SelriNo.Utils
                     (data[1] == 0x01 || data[1] == 0x02))
                 {
                     // The leading byte is dropped and the next 8 bytes are deserialized, e.g.
-                    // data[1..8] become da[0..7].
-                    var da = new byte[8];
-                    Array.Copy(data, 1, da, 0, da.Length);
+                    // data[1..8] become actionBytes[0..7].
+                    var actionBytes = new byte[8];
+                    Array.Copy(data, 1, actionBytes, 0, actionBytes.Length);
 
-                    var a = BinarySerializer.FromByteArray<ExecSpeechAction>(da);
+                    var action = BinarySerializer.FromByteArray<ExecSpeechAction>(actionBytes);
 
-                    ProcessExecSpeechAction(a);
+                    ProcessExecSpeechAction(action);
                 }
             }
         }
@@ -194,13 +194,13 @@ namespace Selnotor.SelriNo.Utils
                 case SpeechVoiceCommand.AT_SPEECH_VOICE_CMD:
                     // GetForId is called outside the try, so anything it throws escapes the
                     // handler and ends the event loop.
-                    var config = VoiceCommandDbManager.GetForId(action.SpeechData);
+                    var voiceCommand = VoiceCommandDbManager.GetForId(action.SpeechData);
 
                     try
                     {
                         Logger.Log("Trying to mimic recognition");
                         // The command's stored text is passed as if it had been spoken.
-                        DgnEngine.RecognitionMimic(config.Text, 1);
+                        DgnEngine.RecognitionMimic(voiceCommand.Text, 1);
                         Logger.Log("Successfully mimiced recognition");
                     }
                     catch
@@ -213,9 +213,9 @@ namespace Selnotor.SelriNo.Utils
                     // Button values 1, 2 and 3 mean on, off and sleeping.
                     var micStates = new Dictionary<int, DgnMicStateConstants>();
 
-                    micStates.Add(1, DgnMicStateConstants.dgnmsOn);
-                    micStates.Add(2, DgnMicStateConstants.dgnmsOff);
-                    micStates.Add(3, DgnMicStateConstants.dgnmsSleeping);
+                    micStates.Add((int)SpeechMicCMDData.AT_SPEECH_MICON, DgnMicStateConstants.dgnmsOn);
+                    micStates.Add((int)SpeechMicCMDData.AT_SPEECH_MICOFF, DgnMicStateConstants.dgnmsOff);
+                    micStates.Add((int)SpeechMicCMDData.AT_SPEECH_SLEEPING, DgnMicStateConstants.dgnmsSleeping);
 
                     try
                     {

@@ -358,7 +358,7 @@ namespace Selnotor.SelriNo.Tests
                 Ui.Call(save, "createNewProfileButton_Click");
                 answered();
                 save.Close();
-                var stored = DeviceProfileSerializtor.DeSerialize(SpecialFiles.DeviceProfilesLocalFileName).Single(p => p.ProfileName == name);
+                var stored = DeviceProfileSerializer.DeSerialize(SpecialFiles.DeviceProfilesLocalFileName).Single(p => p.ProfileName == name);
                 Assert.Equal(0x7001, stored.ProductId);
                 Assert.Equal(table, stored.RawEventTable);
 

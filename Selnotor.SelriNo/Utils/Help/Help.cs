@@ -33,7 +33,7 @@ namespace Selnotor.SelriNo.Utils.Help
         /// </summary>
         public static Dictionary<HelpSectionUri, HelpSection> DeSerialize(string filename)
         {
-            Dictionary<HelpSectionUri, HelpSection> HelpSections = new Dictionary<HelpSectionUri, HelpSection>();
+            Dictionary<HelpSectionUri, HelpSection> helpSections = new Dictionary<HelpSectionUri, HelpSection>();
 
             XmlDocument document = new XmlDocument();
             document.XmlResolver = null;
@@ -41,17 +41,17 @@ namespace Selnotor.SelriNo.Utils.Help
             XmlNodeList helpSectionNodes = document.GetElementsByTagName("HelpSection");
             foreach (XmlNode node in helpSectionNodes)
             {
-                HelpSection HelpSection = new HelpSection();
+                HelpSection helpSection = new HelpSection();
                 // The Uri text must name a HelpSectionUri member exactly, or parsing throws.
-                HelpSection.HelpSectionUri = (HelpSectionUri)Enum.Parse(typeof(HelpSectionUri), node.Attributes.GetNamedItem("Uri").Value);
+                helpSection.HelpSectionUri = (HelpSectionUri)Enum.Parse(typeof(HelpSectionUri), node.Attributes.GetNamedItem("Uri").Value);
                 // InnerXml keeps the child markup, so the section body is stored as HTML text.
-                HelpSection.HelpHtml = node.InnerXml;
+                helpSection.HelpHtml = node.InnerXml;
 
                 // A Uri that appears twice in the file throws, since Add rejects duplicate keys.
-                HelpSections.Add(HelpSection.HelpSectionUri, HelpSection);
+                helpSections.Add(helpSection.HelpSectionUri, helpSection);
             }
 
-            return HelpSections;
+            return helpSections;
         }
         #endregion
     }
