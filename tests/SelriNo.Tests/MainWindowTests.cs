@@ -214,8 +214,8 @@ namespace Selnotor.SelriNo.Tests
                 {
                     Ui.Get<CheckBox>(c, "LCtrlCheckBox").Checked = true;
                     var keys = Ui.Get<ComboBox>(c, "keysComboBox");
-                    keys.SelectedItem = ((UsbCharTable)keys.DataSource).FindByCode(0x04);
-                }, new byte[] { 0, 2, 0xE0, 0x04, 0, 0, 0, 0 }, "Send key stroke to the host."),
+                    keys.SelectedItem = ((UsbCharTable)keys.DataSource).FindByCode(0x05);
+                }, new byte[] { 0, 2, 0xE0, 0x05, 0, 0, 0, 0 }, "Send key stroke to the host."),
                 Tuple.Create<ActionType, Action<Control>, byte[], string>(ActionType.Mouse, c =>
                 {
                     Ui.Get<ComboBox>(c, "mouseLeftButtonComboBox").SelectedIndex = 1;
@@ -266,7 +266,8 @@ namespace Selnotor.SelriNo.Tests
                     Assert.Equal(cases[i].Item4, Grid.Rows[i].Cells[2].Value);
                 }
 
-                // Moving from the entry with a key to one with only Left Shift leaves the latter as it is.
+                // Moving from the entry with key B to one with only Left Shift leaves the latter as it is,
+                // shows no key, and a click on a modifier then stores none.
                 var bytes = BinarySerializer.ToByteArray(Entry(2, ObjectType.OB_BUTTON, ActionType.Keyboard).EventTableEntry);
                 bytes[5] = 2;
                 bytes[6] = 0xE1;
@@ -276,6 +277,11 @@ namespace Selnotor.SelriNo.Tests
                 Grid.CurrentCell = Grid.Rows[0].Cells[0];
                 Grid.CurrentCell = Grid.Rows[cases.Count].Cells[0];
                 Assert.Equal(new byte[] { 0, 2, 0xE1, 0, 0, 0, 0, 0 }, ActionBytes(shift.EventTableEntry));
+                var keyboard = fx.Config.splitContainer.Panel2.Controls.OfType<KeyboardActionUserControl>().Single();
+                Assert.Null(Ui.Get<ComboBox>(keyboard, "keysComboBox").SelectedItem);
+                Ui.Get<CheckBox>(keyboard, "LCtrlCheckBox").Checked = true;
+                Ui.Call(keyboard, "Action_Changed");
+                Assert.Equal(new byte[] { 0, 3, 0xE0, 0xE1, 0, 0, 0, 0 }, ActionBytes(shift.EventTableEntry));
             });
         }
 

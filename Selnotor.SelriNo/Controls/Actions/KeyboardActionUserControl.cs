@@ -310,7 +310,9 @@ namespace Selnotor.SelriNo.Controls.Actions
                 box.Checked = false;
             }
             // Cleared without its handler, which would write the empty display into the entry.
+            // The first clear may only move the bound list to its first key, so it is cleared twice.
             keysComboBox.SelectedValueChanged -= this.Action_Changed;
+            keysComboBox.SelectedItem = null;
             keysComboBox.SelectedItem = null;
             keysComboBox.SelectedValueChanged += this.Action_Changed;
 
